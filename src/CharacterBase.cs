@@ -84,7 +84,7 @@ using Torronor;
         skeletonAnimation.AnimationName = animationName;
     }
 
-    public void SetAnimationState(int trackIndex, string animationName, bool loop)
+    public void SetAnimationState(int trackIndex, string animationName, bool loop = false)
     {
         this.animationName = animationName;
         skeletonAnimation.state.SetAnimation(trackIndex, animationName, loop);

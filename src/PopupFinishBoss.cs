@@ -3,6 +3,7 @@ using PriviNex.Utils;
 using PriviNex;
 using System.Collections.Generic;
 using DG.Tweening;
+using Torronor;
 
 public class PopupFinishBoss : SingletonGame<PopupFinishBoss> {
 

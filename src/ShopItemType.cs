@@ -1,0 +1,6 @@
+public enum ShopItemType
+{
+    Life,
+    Kame,
+    Power
+}
