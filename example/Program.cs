@@ -7,8 +7,9 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The start: opens the loading scene (or the scene named first on the command line) and reads
-/// typed commands until `quit` or the end of input. Everything the game logs, plays or opens is
+/// The start: opens the loading scene (or the scene named first on the command line, after saving
+/// the WORLD and LEVEL that follow it as a click on the map does) and reads typed commands until
+/// `quit` or the end of input. Everything the game logs, plays or opens is
 /// printed as it happens.
 /// </summary>
 public static class Program
@@ -19,6 +20,7 @@ public static class Program
         server.Start();
         Scenes.ServeAds(server);
         Scenes.Register(server);
+        if (args.Length > 2) GameSharedPref.SetCurrentLevel(int.Parse(args[1]), int.Parse(args[2]));
         EngineHost.LoadScene(args.Length > 0 ? args[0] : Scenes.Loading);
         EngineHost.Run(0);
         Console.WriteLine("Commands: send OBJECT METHOD [ARG] | hit OBJECT TAG | key escape | wait SECONDS | show | quit");
