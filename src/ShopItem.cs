@@ -68,8 +68,8 @@ public class ShopItem : MonoBase {
 		}
 		InAppManager.Instance.PurchaseProduct(GetSku(), delegate(PurchaseCallBack shop) {
 			if(shop.success) {
-				CheckBuyItem ();
 				GoogleAnalyticManager.Instance.ReportEvent (EventCategory.InAppSuccess, EncryptManager.decode("IRoUDiMbLAAZTjRbAQwcXQRPAQcRDlk=") + GetSku());
+				CheckBuyItem ();
 				// Any successful in-app purchase also removes ads and hides the banner.
 				GameSharedPref.RemoveAds();
 				AdmobManager.Instance.HideBanner ();

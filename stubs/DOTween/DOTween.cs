@@ -31,23 +31,21 @@ namespace DG.Tweening
 
         /// <summary>
         /// With complete, each running tween first jumps to its end and fires its OnComplete; a
-        /// sequence completes its tweens but skips its callbacks. Tweens made meanwhile survive.
+        /// sequence completes its tweens but skips its callbacks. Then every tween is killed, those
+        /// that the OnComplete callbacks made included (as DOTween's DespawnAll); tweens made after
+        /// KillAll returns run.
         /// </summary>
         public static void KillAll(bool complete = false)
         {
-            List<Tween> running = new List<Tween>(tweens);
             if (complete)
             {
-                foreach (Tween t in running)
+                foreach (Tween t in new List<Tween>(tweens))
                 {
                     if (!t.killed) t.Complete(false);
                 }
             }
-            foreach (Tween t in running)
-            {
-                t.killed = true;
-                tweens.Remove(t);
-            }
+            foreach (Tween t in tweens) t.killed = true;
+            tweens.Clear();
         }
 
         internal static T Register<T>(T tween) where T : Tween
