@@ -65,6 +65,21 @@ public class AdTests : GameTest
     }
 
     [Fact]
+    public void GetAdsShufflesTheListForItsOneDisplayType()
+    {
+        var ids = Enumerable.Range(1, 9).Select(i => "ad" + i).ToList();
+        Server.SetRoute(RouterAds.GET_ALL_ADS, "{\"status\":true,\"data\":[" + string.Join(",", ids.Select(id => "{\"_id\":\"" + id + "\"}")) + "]}");
+        Server.SetRoute(RouterAds.GET_ACTIVE_GAME, "{\"status\":true,\"data\":{\"timeChange\":5,\"displayType\":\"" + EncryptManager.decode("EQ4DSgUY") + "\"}}");
+        var manager = LoadWithoutAutoLoad();
+        manager.LoadAd();
+        EngineHost.Run(0.1f);
+        var order = manager.gameList.Select(ad => ad._id).ToList();
+        Assert.Equal(ids, order.OrderBy(id => id));
+        // Kept in the server's order by chance once in 9! runs.
+        Assert.NotEqual(ids, order);
+    }
+
+    [Fact]
     public void Job36_ItemAdShowsItsImageTakesTheNextAdPerSlotUsesTheCacheAndOpensTheAdOnClick()
     {
         int start = Server.Requests.Count;
