@@ -1,6 +1,6 @@
 // Stands in for the AdMob plug-in's manager (banner, interstitial and rewarded video ads).
 // A request makes one ad ready and showing it uses it up. Once ads are removed
-// (GameSharedPref.IsRemoveAds) no banner or interstitial shows; videos are unaffected.
+// (GameSharedPref.IsRemoveAds) nothing shows, and no interstitial counts as ready.
 using UnityEngine;
 
 public class AdmobManager : Torronor.Singleton<AdmobManager>
@@ -48,7 +48,7 @@ public class AdmobManager : Torronor.Singleton<AdmobManager>
 
     public void ShowVideo()
     {
-        if (!videoReady)
+        if (!videoReady || GameSharedPref.IsRemoveAds())
         {
             Debug.Log("[Admob] ShowVideo: none shown");
             return;
