@@ -293,6 +293,8 @@ public static class Scenes
         Make(EncryptManager.decode("Mw4DSwYhBB0MHA=="));
         var help = Make<PanelHelp>("PanelHelp", uiRoot.transform, 0, -10);
         help.txtHelp = Make<tk2dTextMesh>("HelpText", help.transform);
+        var lifeIcon = Make<LifeAndPowerIcon>("LifeIcon", uiRoot.transform, -6, 3);
+        lifeIcon.child = Make("LifeIconFull", lifeIcon.transform);
 
         var ui = Make<UIMainManager>("UIMain");
         ui.buttonPause = Make<tk2dButton>("ButtonPause", uiRoot.transform, 4, 3);
