@@ -20,7 +20,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return gameObjectField.GetComponent<T>(); }
         public Component GetComponent(Type type) { return gameObjectField.GetComponent(type); }
-        public T[] GetComponents<T>() { return gameObjectField.GetComponents<T>(); }
         public bool CompareTag(string value) { return gameObjectField.CompareTag(value); }
         public void SendMessage(string methodName, object value = null) { gameObjectField.SendMessage(methodName, value); }
     }
@@ -159,8 +158,6 @@ namespace UnityEngine
             get { return parentField == null ? localRotation : parentField.rotation * localRotation; }
             set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
         }
-
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         public Vector3 TransformPoint(Vector3 point) { return position + rotation * Vector3.Scale(lossyScale, point); }
 

@@ -98,8 +98,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Copies what the engine's serializer would: public fields and [SerializeField] ones, not
-        /// delegates; references into the cloned hierarchy point at the clones.
+        /// Copies what the engine's serializer would: public fields, not delegates; references into the cloned hierarchy point at the clones.
         /// </summary>
         private static void CopyFields(Object source, Object target, Dictionary<Object, Object> map)
         {
@@ -108,7 +107,7 @@ namespace UnityEngine
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (field.IsDefined(typeof(NonSerializedAttribute)) || field.IsInitOnly || typeof(Delegate).IsAssignableFrom(field.FieldType)) continue;
-                    if (!field.IsPublic && field.GetCustomAttribute<SerializeField>() == null) continue;
+                    if (!field.IsPublic) continue;
                     field.SetValue(target, Remap(field.GetValue(source), map));
                 }
             }
@@ -208,7 +207,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
-        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
         public bool CompareTag(string value) { return tag == value; }
 
         public static GameObject Find(string name)
