@@ -8,7 +8,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Linear, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Linear, OutQuad }
 
     public enum PathType { Linear, CatmullRom }
 
@@ -180,9 +180,7 @@ namespace DG.Tweening
             if (curve != null) return curve.Evaluate(t);
             switch (ease)
             {
-                case Ease.InQuad: return t * t;
                 case Ease.OutQuad: return t * (2f - t);
-                case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
                 default: return t;
             }
         }
