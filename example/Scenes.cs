@@ -111,9 +111,9 @@ public static class Scenes
         kame.tag = Tags.BULLET_PLAYER;
         var helper = Character(Asset("Helper", typeof(EnemyAI), typeof(EnemyController2D)));
         helper.GetComponent<EnemyAI>().HP = 20;
-        foreach (var go in new[] { player, kame, helper }) PoolPrefab(go);
-        foreach (var name in new[] { "OC0YQgYQGS0rARRdUA==", "OC0YQgYQGS0rARRdVg==", "OC0YQgYQGS0rARRdUQ==", "OC0YQgYQGS0rARRdVw==", "OC0YQgYQGS0rARRdVA==", "OC0YQgYQGTIGHRRzNAoeSwMO" })
-            PoolPrefab(Asset(EncryptManager.decode(name), typeof(BulletBoss), typeof(BoxCollider2D)));
+        var bullets = new[] { "OC0YQgYQGS0rARRdUA==", "OC0YQgYQGS0rARRdVg==", "OC0YQgYQGS0rARRdUQ==", "OC0YQgYQGS0rARRdVw==", "OC0YQgYQGS0rARRdVA==", "OC0YQgYQGTIGHRRzNAoeSwMO" }
+            .Select(name => Asset(EncryptManager.decode(name), typeof(BulletBoss), typeof(BoxCollider2D))).ToList();
+        foreach (var go in new[] { player, kame, helper }.Concat(bullets)) PoolPrefab(go);
         foreach (var name in new[] { EncryptManager.decode("OC0ITwco"), EncryptManager.decode("OCoLSA8WGS0vBxVLUA=="), EncryptManager.decode("OCoLSA8WGS06GgZc") }.Concat(Constants.ExplosionArrs))
             PoolPrefab(Asset(name));
 
@@ -125,7 +125,7 @@ public static class Scenes
                 var manager = root.GetComponent<LevelManager>();
                 manager.levelBoss = level == Levels;
                 manager.time = 90;
-                if (manager.levelBoss) Boss(world, root.transform, helper, poolPrefabs[3]);
+                if (manager.levelBoss) Boss(world, root.transform, helper, bullets[0].transform);
                 EngineHost.RegisterAsset(root.name, root);
             }
         }

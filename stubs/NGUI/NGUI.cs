@@ -155,15 +155,12 @@ public static class NGUITools
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         GameObject go = Object.Instantiate(prefab);
-        if (go != null && parent != null)
-        {
-            Transform t = go.transform;
-            t.SetParent(parent.transform, false);
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
+        Transform t = go.transform;
+        t.SetParent(parent.transform, false);
+        t.localPosition = Vector3.zero;
+        t.localRotation = Quaternion.identity;
+        t.localScale = Vector3.one;
+        go.layer = parent.layer;
         return go;
     }
 }
