@@ -133,6 +133,7 @@ public class GameSceneTests : GameTest
     public void Job18_ReviveWithAVideoSpawnsThePlayerAtBeginPointAndResumes()
     {
         GameSharedPref.SetLife(2);
+        GameSharedPref.RemoveAds();
         Play(1, 1);
         ControllerManager.Instance.gameOver = true;
         Defeat();

@@ -21,6 +21,7 @@ public abstract class GameTest : IDisposable
     {
         EngineHost.Reset();
         TorronorPopupExit.IsShow = TorronorPopupUpdate.IsShow = false;
+        InAppManager.SetPaid(false);
         Scenes.ServeAds(Server);
         Scenes.Register(Server);
         Console.SetOut(output);

@@ -117,7 +117,11 @@ public class MenuMapShopTests : GameTest
         Send("Menu", "OnClickRemoveAds");
         Assert.False(GameSharedPref.IsRemoveAds());
         Assert.Equal(1, Count("[Admob] HideBanner"));
-        InAppManager.Instance.SetPaid(true);
+        // A typed `send` reaches no SetPaid: the next purchase still answers unpaid.
+        Send(EncryptManager.decode("SxwEQA0ZCAQGAE4=") + typeof(InAppManager), "SetPaid", "true");
+        Send("Menu", "OnClickRemoveAds");
+        Assert.False(GameSharedPref.IsRemoveAds());
+        InAppManager.SetPaid(true);
         Send("Menu", "OnClickRemoveAds");
         Assert.True(GameSharedPref.IsRemoveAds());
         Assert.Equal(2, Count("[Admob] HideBanner"));
@@ -281,7 +285,7 @@ public class MenuMapShopTests : GameTest
         Send("ItemLife", "OnClickBuyInApp");
         Assert.Contains("[Analytics] ReportEvent InAppFail", Output);
         Assert.Equal(3, GameSharedPref.GetLife());
-        InAppManager.Instance.SetPaid(true);
+        InAppManager.SetPaid(true);
         Send("ItemLife", "OnClickBuyInApp");
         Assert.Equal(4, GameSharedPref.GetLife());
         Assert.Contains("[Analytics] ReportEvent InAppSuccess", Output);
@@ -304,7 +308,7 @@ public class MenuMapShopTests : GameTest
         Send("ItemPower", "OnClickBuyCoin");
         Assert.Equal(Constants.SHOP_MAX_ITEM, Text("ConfirmMessage"));
         Send("PopupConfirm", "OnClickYes");
-        InAppManager.Instance.SetPaid(true);
+        InAppManager.SetPaid(true);
         Send("ItemPower", "OnClickBuyInApp");
         Assert.Equal(120, GameSharedPref.GetPower());
         Assert.Equal(10000, GameSharedPref.GetCoin());

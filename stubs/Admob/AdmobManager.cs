@@ -1,6 +1,7 @@
 // Stands in for the AdMob plug-in's manager (banner, interstitial and rewarded video ads).
 // A request makes one ad ready and showing it uses it up. Once ads are removed
-// (GameSharedPref.IsRemoveAds) nothing shows, and no interstitial counts as ready.
+// (GameSharedPref.IsRemoveAds) no banner or interstitial shows, and no interstitial counts as
+// ready; rewarded videos still show.
 using UnityEngine;
 
 public class AdmobManager : Torronor.Singleton<AdmobManager>
@@ -48,7 +49,7 @@ public class AdmobManager : Torronor.Singleton<AdmobManager>
 
     public void ShowVideo()
     {
-        if (!videoReady || GameSharedPref.IsRemoveAds())
+        if (!videoReady)
         {
             Debug.Log("[Admob] ShowVideo: none shown");
             return;

@@ -1,11 +1,12 @@
 // Stands in for the OpenIAB in-app billing plug-in: InAppManager, its PurchaseCallBack and
-// OpenIABEventManager. Every purchase answers unpaid, unless a test has called SetPaid(true).
+// OpenIABEventManager. Every purchase answers unpaid, unless a test has called SetPaid(true):
+// it is static, so the host's `send`, which reaches instance methods only, cannot call it.
 using System;
 using UnityEngine;
 
 public class InAppManager : Torronor.Singleton<InAppManager>
 {
-    private bool paid;
+    private static bool paid;
 
     public void PurchaseProduct(string sku, Action<PurchaseCallBack> callback)
     {
@@ -16,9 +17,9 @@ public class InAppManager : Torronor.Singleton<InAppManager>
     /// <summary>
     /// Only tests call it; nothing in the game or the example host does.
     /// </summary>
-    public void SetPaid(bool paid)
+    public static void SetPaid(bool paid)
     {
-        this.paid = paid;
+        InAppManager.paid = paid;
     }
 }
 
