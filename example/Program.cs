@@ -97,11 +97,20 @@ public static class Program
         var sprite = t.GetComponent<UISprite>();
         var sprite2d = t.GetComponent<tk2dSprite>();
         var text = t.GetComponent<tk2dTextMesh>();
+        var texture = t.GetComponent<UITexture>();
+        var widget = t.GetComponent<UIWidget>();
+        var clipped = t.GetComponent<tk2dClippedSprite>();
+        Quaternion r = t.localRotation;
+        double z = Math.Round((2 * Math.Atan2(r.z, r.w) * 180 / Math.PI + 360) % 360, 1) % 360;
         Console.WriteLine(new string(' ', depth * 2) + t.name + " " + t.position
+            + (z != 0 ? " rotation=" + z.ToString(CultureInfo.InvariantCulture) : "")
             + (label != null ? " label=\"" + label.text + "\"" : "")
             + (text != null ? " text=\"" + text.text + "\"" : "")
             + (sprite != null && sprite.spriteName != null ? " sprite=" + sprite.spriteName : "")
-            + (sprite2d != null && sprite2d.spriteName != null ? " sprite=" + sprite2d.spriteName : ""));
+            + (sprite2d != null && sprite2d.spriteName != null ? " sprite=" + sprite2d.spriteName : "")
+            + (texture != null && texture.mainTexture != null ? " texture=" + texture.mainTexture.name : "")
+            + (widget != null && widget.color.a < 1 ? " alpha=" + widget.color.a.ToString("0.##", CultureInfo.InvariantCulture) : "")
+            + (clipped != null ? string.Format(CultureInfo.InvariantCulture, " clip=({0}, {1}, {2}, {3})", clipped.ClipRect.x, clipped.ClipRect.y, clipped.ClipRect.width, clipped.ClipRect.height) : ""));
         foreach (Transform child in t)
             if (child.gameObject.activeSelf) Show(child, depth + 1);
     }
