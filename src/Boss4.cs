@@ -248,9 +248,8 @@ public class Boss4 : EnemyBase
 
     public void EndGame()
     {
-        // Passing true completes the running tweens rather than just dropping them, so their
-        // OnComplete callbacks still run.
-        DOTween.KillAll(true);
+        // The running tweens are dropped, not completed, so no OnComplete shoots after death.
+        DOTween.KillAll();
         StopAllCoroutines();
         SingletonGame<ControllerManager>.Instance.EndLevel();
     }

@@ -387,9 +387,9 @@ public class Boss5 : EnemyBase {
         }
     }
     public void EndGame() {
-        // The true argument completes tweens before killing them. This stops the phase chain,
-        // which runs entirely on tweens.
-        DOTween.KillAll(true);
+        // The tweens are killed without completing, so no OnComplete fires. This stops the phase
+        // chain, which runs entirely on tweens.
+        DOTween.KillAll();
         StopAllCoroutines();
         Torronor.SingletonGame<ControllerManager>.Instance.EndLevel();
     }

@@ -163,7 +163,7 @@ public class BossAI : EnemyBase
 	{
 		while (true)
 		{
-			yield return new WaitForSeconds(timeTeleportMin);
+			yield return new WaitForSeconds(UnityEngine.Random.Range(timeTeleportMin, timeTeleportMax));
 			_TelePort();
 		}
 	}
@@ -187,6 +187,7 @@ public class BossAI : EnemyBase
 	{
 		while (true)
 		{
+			yield return new WaitForSeconds(UnityEngine.Random.Range(timeBeamMin, timeBeamMax));
 		}
 	}
 

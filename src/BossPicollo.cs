@@ -394,7 +394,7 @@ public class BossPicollo : EnemyBase
 	public void EndGame()
 	{
 		// Kills every running DOTween tween in the scene, not only this boss's.
-		DOTween.KillAll(true);
+		DOTween.KillAll();
 		StopAllCoroutines();
 		SingletonGame<ControllerManager>.Instance.EndLevel();
 	}

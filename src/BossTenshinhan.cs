@@ -300,7 +300,7 @@ public class BossTenshinhan : EnemyBase
 
     public void EndGame()
     {
-        DOTween.KillAll(true);
+        DOTween.KillAll();
         // This stops the beam spawning and player facing loops.
         StopAllCoroutines();
         ControllerManager.Instance.EndLevel();

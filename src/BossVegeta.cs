@@ -461,7 +461,7 @@ public class BossVegeta : EnemyBase
 
 	public void EndGame()
 	{
-		DOTween.KillAll(true);
+		DOTween.KillAll();
 		// This stops the beam and facing loops started in Start.
 		StopAllCoroutines();
 		SingletonGame<ControllerManager>.Instance.EndLevel();

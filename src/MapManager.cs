@@ -52,8 +52,8 @@ using UnityEngine;
             // Compares the scroll offset with each world's x by absolute value after rounding to
             // whole units, so worlds must sit at whole-unit x positions.
             float currentPos = Mathf.RoundToInt(scrollView.transform.localPosition.x);
-            // Stays -1 when no world lines up; dotList must hold one dot per world in
-            // levelWorldList, in the same order.
+            // Stays -1 when no world lines up, and then the lit dot and the back effect stay as
+            // they were; dotList must hold one dot per world in levelWorldList, in the same order.
             int pos = -1;
 
             for (int i = 0; i < levelWorldList.Count; i++)
@@ -66,6 +66,7 @@ using UnityEngine;
                     break;
                 }
             }
+            if (pos < 0) return;
 
             for (int i = 0; i < dotList.Count; i++)
             {

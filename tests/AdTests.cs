@@ -266,12 +266,19 @@ public class AdTests : GameTest
     [Fact]
     public void APictureThatFailsToDownloadShowsTheBlankTexture()
     {
-        Server.SetRoute(RouterAds.GET_ALL_ADS, "{\"status\":true,\"data\":[{\"_id\":\"ad9\",\"smallImageUrl\":\"" + Server.Url + "img/none.png\",\"bigImageUrl\":\"" + Server.Url + "img/none.png\"}]}");
+        Server.SetRoute(RouterAds.GET_ALL_ADS, "{\"status\":true,\"data\":[{\"_id\":\"ad9\",\"smallImageUrl\":\"" + Server.Url + "img/none.png\",\"bigImageUrl\":\"" + Server.Url + "img/nobig.png\"}]}");
         Load(Scenes.MoreGames);
         EngineHost.Run(0.1f);
         var blank = Resources.Load(EncryptManager.decode("DQoacQ0UABU="), typeof(Texture2D));
         Assert.Same(blank, Find<UITexture>("AdSmall").mainTexture);
         Assert.Same(blank, Find<ItemAd>("AdSmall").gameAd.textureAdSmall);
         Assert.Null(Find<UITexture>("AdBig").mainTexture);
+        // The failed big image is not cached, so the slot's next show downloads it again.
+        int before = Server.Requests.Count;
+        var big = GameObject.Find("AdBig");
+        big.SetActive(false);
+        big.SetActive(true);
+        EngineHost.Run(0);
+        Assert.Contains(Server.Requests.Skip(before), r => r.Contains("nobig.png"));
     }
 }

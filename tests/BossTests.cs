@@ -113,12 +113,17 @@ public class BossTests : GameTest
         Assert.Equal(start, Pos("Boss4"));
         Assert.Empty(Object.FindObjectsOfType<BulletBoss>());
         Assert.Equal(1, Count(EncryptManager.decode("LgAbSw==") + "' couldn't be started"));
+        Send("Boss4", "Shoot");
+        EngineHost.Run(0.6f);
         ControllerManager.GetSongoku().attack = 60;
         Hit("Boss4", Tags.BOX_FIGHTING);
         Assert.Equal(1, Count("PlaySound " + EncryptManager.decode("FQoyRh8HGQ==")));
         Assert.Equal(0.4f, BossHP.Instance.barChild.ClipRect.width, 3);
         EngineHost.Run(0.5f);
+        // Both shots are in flight: their impacts die with the boss and leave no effect.
+        int effects = Active(Effect);
         Hit("Boss4", Tags.BOX_FIGHTING);
+        Assert.Equal(effects + 1, Active(Effect));
         Assert.Equal("death", Anim("Boss4", 0));
         Assert.True(ControllerManager.Instance.gameOver);
         EngineHost.Run(2.1f);
@@ -168,12 +173,16 @@ public class BossTests : GameTest
     [Fact]
     public void OtherBossesTakeBulletsAfterTheHurtWindowAndDieMidMoveOrVolleyWithTheirStars()
     {
-        // Picollo and Boss5 die while moving to their next stop, Vegeta with homing shots in flight.
+        // Picollo and Boss5 die while moving to their next stop, Vegeta with homing shots in flight,
+        // then Tenshinhan, Vegeta and Boss5 while gliding to a stop that fires on arrival.
         var bosses = new[]
         {
             (2, "BossPicollo", EncryptManager.decode("EwYOcQIcGQ=="), 2.7f, 4),
             (3, "BossVegeta", EncryptManager.decode("FQoyRh8HGQ=="), 12f, 5),
-            (5, "Boss5", EncryptManager.decode("FQoyRh8HGQ=="), 9.5f, 5)
+            (5, "Boss5", EncryptManager.decode("FQoyRh8HGQ=="), 9.5f, 5),
+            (1, "BossTenshinhan", EncryptManager.decode("FwoDcQIcGQ=="), 8.5f, 3),
+            (3, "BossVegeta", EncryptManager.decode("FQoyRh8HGQ=="), 17f, 5),
+            (5, "Boss5", EncryptManager.decode("FQoyRh8HGQ=="), 17f, 5)
         };
         foreach (var (world, boss, hurt, time, stars) in bosses)
         {

@@ -192,6 +192,11 @@ public class MenuMapShopTests : GameTest
         var effect = GameObject.Find("EffectBack").transform;
         Assert.Equal("World2", effect.parent.name);
         Assert.Equal(Vector3.zero, effect.localPosition);
+        // A stop between two worlds keeps the lit dot and the effect where they were.
+        Find<UIScrollView>("WorldScroll").Drag(-150);
+        Assert.Equal(new[] { "Dot2" }, Enumerable.Range(1, 7).Select(i => "Dot" + i).Where(Shown));
+        Assert.True(Shown("EffectBack"));
+        Assert.Equal("World2", effect.parent.name);
     }
 
     [Fact]

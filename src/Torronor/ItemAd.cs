@@ -217,7 +217,10 @@ namespace Torronor
                     }
 
                 }
-                gameAd.textureAdFull = www.texture;
+                if (www.error == null)
+                {
+                    gameAd.textureAdFull = www.texture;
+                }
 
             }
         }
