@@ -174,7 +174,8 @@ public class BossTests : GameTest
     public void OtherBossesTakeBulletsAfterTheHurtWindowAndDieMidMoveOrVolleyWithTheirStars()
     {
         // Picollo and Boss5 die while moving to their next stop, Vegeta with homing shots in flight,
-        // then Tenshinhan, Vegeta and Boss5 while gliding to a stop that fires on arrival.
+        // then Tenshinhan, Vegeta and Boss5 while gliding to a stop that fires on arrival, Picollo to
+        // one that summons.
         var bosses = new[]
         {
             (2, "BossPicollo", EncryptManager.decode("EwYOcQIcGQ=="), 2.7f, 4),
@@ -182,7 +183,8 @@ public class BossTests : GameTest
             (5, "Boss5", EncryptManager.decode("FQoyRh8HGQ=="), 9.5f, 5),
             (1, "BossTenshinhan", EncryptManager.decode("FwoDcQIcGQ=="), 8.5f, 3),
             (3, "BossVegeta", EncryptManager.decode("FQoyRh8HGQ=="), 17f, 5),
-            (5, "Boss5", EncryptManager.decode("FQoyRh8HGQ=="), 17f, 5)
+            (5, "Boss5", EncryptManager.decode("FQoyRh8HGQ=="), 17f, 5),
+            (2, "BossPicollo", EncryptManager.decode("EwYOcQIcGQ=="), 5.8f, 4)
         };
         foreach (var (world, boss, hurt, time, stars) in bosses)
         {
@@ -197,7 +199,9 @@ public class BossTests : GameTest
             Assert.Equal(sounds + 1, Count(hurt));
             Assert.Equal(0.4f, BossHP.Instance.barChild.ClipRect.width, 3);
             EngineHost.Run(0.04f);
+            int helpers = Active("Helper");
             Hit(boss, Tags.BULLET_PLAYER);
+            Assert.Equal(helpers, Active("Helper"));
             Assert.Empty(Object.FindObjectsOfType<BulletBoss>());
             Assert.True(ControllerManager.Instance.gameOver);
             EngineHost.Run(2.1f);
